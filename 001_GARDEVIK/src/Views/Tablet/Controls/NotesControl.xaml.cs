@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GARDEVIK.Views.Tablet.Controls
+{
+    public partial class NotesControl : ContentView
+    {
+        public NotesControl()
+        {
+            // Loads the XAML tree; its bindings read the row's BindingContext.
+            InitializeComponent();
+        }
+    }
+}
