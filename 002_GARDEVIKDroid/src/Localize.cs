@@ -7,6 +7,8 @@ using Xamarin.Forms;
 using System;
 using Android.Locations;
 
+[assembly: Dependency(typeof(GARDEVIK.Droid.Localize))]
+
 namespace GARDEVIK.Droid
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Linq;
 using GARDEVIK.Models;
 using Xamarin.Forms;
-using GARDEVIK.Views.Widgets;
 using System;
 
 namespace GARDEVIK.ViewModels

@@ -7,8 +7,6 @@ using System.Threading.Tasks;
 using GARDEVIK.Models;
 using GARDEVIK.Views.Tablet.Controls;
 using Xamarin.Forms;
-using GARDEVIK.Views.Phone.Content;
-using GARDEVIK.Views.Tablet.Content;
 using GARDEVIK.Views;
 
 namespace GARDEVIK.ViewModels

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using GARDEVIK.Models;
 using GARDEVIK.Models.Database;
-using GARDEVIK.Models.Domain;
 using Xamarin.Forms;
 
 namespace GARDEVIK.ViewModels

@@ -42,6 +42,14 @@ namespace GARDEVIK.ViewModels
 
                     if (isInitialized)
                     {
+                        // The stored language holds on every start, also when the catalogue is
+                        // not downloaded again below.
+                        Setting storedLanguage = await connection.Table<Setting>().Where(s => s.Key == "LanguageCode").FirstOrDefaultAsync();
+                        if (storedLanguage != null)
+                        {
+                            (Application.Current as App).LanguageCode = storedLanguage.Value;
+                            LanguageHelpers.Update(storedLanguage.Value);
+                        }
                         Setting configurationSetting = await connection.Table<Setting>().Where(s => s.Key == "LastCatalogUpdateDate").FirstOrDefaultAsync();
                         lastUpdateDate = DateTime.Parse(configurationSetting.Value);
                     }

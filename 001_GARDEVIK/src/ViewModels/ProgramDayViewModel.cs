@@ -6,8 +6,6 @@ using Xamarin.Forms;
 using GARDEVIK.Models.Database;
 using GARDEVIK.Models;
 using SQLite;
-using GARDEVIK.Models.Networking;
-using GARDEVIK.Models.Networking.Responses;
 using Xamarin.Forms.Maps;
 using GARDEVIK.Views.Interfaces;
 using GARDEVIK.Views.Phone.Controls;

@@ -1,30 +1,6 @@
 using System.ComponentModel;
-using Android.Content;
-using Android.Graphics.Drawables;
-using Android.Widget;
-using GARDEVIK.Forms.Pages.DatabaseFoldersPages;
-using GARDEVIK.Forms.ViewModels.DatabaseFoldersViewModels;
 using Xamarin.Forms.Platform.Android;
-using GARDEVIK.Forms.Extensions;
-using GARDEVIK.Forms.Data;
-using GARDEVIK.Forms.Data.Abstracts;
-using GARDEVIK.Forms.Data.DataManagers;
-using GARDEVIK.Forms.Extensions.Implementations;
-using GARDEVIK.Forms.Extensions.Enums;
-using GARDEVIK.Forms.Utilities;
-using GARDEVIK.Forms.Utilities.Implementations;
-using GARDEVIK.Forms.Pages.ElementsPages.SignallingElementsPages.GestureElementsPages;
-using GARDEVIK.Forms.Pages.ElementsPages.SignallingElementsPages.UniversalElementsPages;
-using Android.Text.Method;
-using Android.Graphics;
-using Android;
-using Android.Support.V4.Content;
 using Xamarin.Forms;
-using Android.Support.V4.App;
-using Android.Runtime;
-using Android.OS;
-using GARDEVIK.Forms.Utilities.SpecifiedEventHandlers;
-using GARDEVIK.Forms.Utilities.Paths;
 using Android.Views;
 
 [assembly: ExportRenderer(typeof(Picker), typeof(GARDEVIK.Droid.Renderers.CustomPickerRenderer))]

@@ -3,16 +3,9 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 
-using GARDEVIK.Models.Enumerators;
 using GARDEVIK.Models.Extensions;
 using GARDEVIK.ViewModels;
-using GARDEVIK.Models.Services;
-using GARDEVIK.Models.Services.QueryModels;
 using GARDEVIK.Models;
-using GARDEVIK.Models.Interfaces.CallbackInterface;
-using GARDEVIK.Models.Constants;
-using GARDEVIK.Models.Structs;
-using GARDEVIK.Views.Phone.Parts;
 using GARDEVIK.Views.Phone.Controls;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
 

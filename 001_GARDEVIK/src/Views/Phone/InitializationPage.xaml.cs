@@ -5,16 +5,10 @@ using GARDEVIK.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GARDEVIK.Views.Interfaces;
-using GARDEVIK.Models.DB;
 using GARDEVIK.Models;
 using GARDEVIK.Models.Database;
-using GARDEVIK.Models.REST;
 using GARDEVIK.Models.Extensions;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
-using GARDEVIK.Models.Catalogue;
-using GARDEVIK.Models.REST.TourModels;
-using GARDEVIK.Models.REST.Tour;
-using GARDEVIK.Models.TranslationsResource;
 
 namespace GARDEVIK.Views.Phone
 {

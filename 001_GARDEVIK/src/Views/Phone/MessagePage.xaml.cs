@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using GARDEVIK.Models;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
-using GARDEVIK.Models.Resources;
 using GARDEVIK.Models.Extensions;
 using GARDEVIK.ViewModels;
 

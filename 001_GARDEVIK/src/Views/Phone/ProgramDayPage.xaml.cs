@@ -1,18 +1,13 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using GARDEVIK.Models.Data;
 using GARDEVIK.ViewModels;
 
 using Device = Xamarin.Forms.Device;
 using GARDEVIK.Models.Extensions;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
-using GARDEVIK.Models.Resources;
 using GARDEVIK.Models;
-using GARDEVIK.Services.TinyMessenger;
-using GARDEVIK.ViewModels.BaseModels;
 using GARDEVIK.Views.Phone.Controls;
-using GARDEVIK.Views.Popups;
 
 namespace GARDEVIK.Views.Phone
 {

@@ -2,7 +2,6 @@ using System;
 using GARDEVIK.Models;
 using GARDEVIK.ViewModels;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
-using GARDEVIK.ViewModels.BaseViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

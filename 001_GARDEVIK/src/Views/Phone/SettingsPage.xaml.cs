@@ -1,5 +1,4 @@
 using System;
-using GARDEVIK.Assets.Resources;
 using GARDEVIK.ViewModels;
 using Xamarin.Forms;
 

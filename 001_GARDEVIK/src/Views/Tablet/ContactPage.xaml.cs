@@ -3,7 +3,6 @@ using GARDEVIK.Models;
 using Xamarin.Forms;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
 using Xamarin.Forms.Xaml;
-using GARDEVIK.Models.Caching;
 using GARDEVIK.ViewModels;
 
 namespace GARDEVIK.Views.Tablet

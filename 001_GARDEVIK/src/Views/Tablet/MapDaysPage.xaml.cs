@@ -4,7 +4,6 @@ using GARDEVIK.Models;
 using GARDEVIK.Models.Interfaces;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
 using Xamarin.Forms.Maps;
-using GARDEVIK.Models.DbAccess;
 using GARDEVIK.ViewModels;
 
 namespace GARDEVIK.Views.Tablet

@@ -2,7 +2,6 @@ using System;
 using GARDEVIK.Models;
 using GARDEVIK.Models.Extensions;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
-using GARDEVIK.Models.SqliteModels;
 using GARDEVIK.ViewModels;
 using GARDEVIK.Views.Tablet.Controls;
 using Xamarin.Forms;

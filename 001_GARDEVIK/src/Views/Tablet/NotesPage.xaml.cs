@@ -1,6 +1,5 @@
 using System;
 using GARDEVIK.Models;
-using GARDEVIK.Models.Dtos;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
 using GARDEVIK.ViewModels;
 using GARDEVIK.Views.Tablet.Controls;

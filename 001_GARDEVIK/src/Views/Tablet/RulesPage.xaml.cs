@@ -5,7 +5,6 @@ namespace GARDEVIK.Views.Tablet
 	using Xamarin.Forms;
 	using GARDEVIK.Models.Extensions;
 	using GARDEVIK.Models;
-	using GARDEVIK.Language;
 	using GARDEVIK.ViewModels;
 	using GARDEVIK.Models.Interfaces.DependencyInterfaces;
 

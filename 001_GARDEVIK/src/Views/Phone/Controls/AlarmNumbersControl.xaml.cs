@@ -1,8 +1,5 @@
 using Xamarin.Forms;
-using GARDEVIK.Models.Images;
 using Newtonsoft.Json;
-using GARDEVIK.Models.Localization;
-using GARDEVIK.Models.Pages;
 
 namespace GARDEVIK.Views.Phone.Controls
 {

@@ -1,7 +1,5 @@
 using GARDEVIK.Models.Extensions;
 using GARDEVIK.Models.Interfaces;
-using GARDEVIK.Models.Tables;
-using GARDEVIK.Models.Tables.Days;
 using GARDEVIK.ViewModels;
 using Xamarin.Forms;
 
