@@ -80,6 +80,19 @@ namespace GARDEVIK.Tests
         public Task Pick(int item) => Screen.Pick(item);
         public Task Scan(string code) => Screen.Scan(code);
         public Task Rotate() => Screen.Rotate();
+        public Task Tap(VisualElement element) => Screen.Tap(element);
+
+        /// <summary>The home page's tile with this key (the tappable whose binding context is that tile).</summary>
+        public VisualElement TileOf(string key) =>
+            Screen.Tappables.First(t => t.BindingContext is ViewModels.TileViewModel tile && tile.Key == key);
+
+        /// <summary>Ticks both boxes of the rules page and confirms.</summary>
+        public async Task AcceptRules()
+        {
+            foreach (var box in Screen.Tappables.Where(t => Screen.Caption(t).Contains("CheckboxOff")).ToList())
+                await Screen.Tap(box);
+            await Tap(TranslationsHelper.GetString("CommonConfirmText"));
+        }
 
         /// <summary>Asserts that the page shown is a T and returns it.</summary>
         public T PageIs<T>() where T : Page => Assert.IsType<T>(Page);
