@@ -72,6 +72,9 @@ namespace GARDEVIK.Tests
         public Alert Alert => Screen.Alerts.LastOrDefault();
         public IReadOnlyList<string> Texts => Screen.Texts;
 
+        /// <summary>The app's database in its files folder.</summary>
+        public SQLite.SQLiteAsyncConnection Db() => new SQLite.SQLiteAsyncConnection(Path.Combine(FilesDir, "GARDEVIK.db3"), true);
+
         public Task WhenIdle() => Screen.WhenIdle();
         public Task Tap(string text) => Screen.Tap(text);
         public Task Tap(int number) => Screen.Tap(number);

@@ -17,10 +17,9 @@ namespace GARDEVIK.Tests
         static readonly string[] Tables = { "Translations", "Tours", "ProgramItems", "BasicTrails", "BasicTrailPoints", "Notes",
             "NoteSections", "Attractions", "AlarmNumbers", "CatalogItems", "Settings", "Messages", "TourOperators" };
 
-        static SQLiteAsyncConnection Db(AppSession app) => new SQLiteAsyncConnection(Path.Combine(app.FilesDir, "GARDEVIK.db3"), true);
 
         static async Task<string> Setting(AppSession app, string key) =>
-            (await Db(app).Table<Setting>().Where(s => s.Key == key).FirstOrDefaultAsync())?.Value;
+            (await app.Db().Table<Setting>().Where(s => s.Key == key).FirstOrDefaultAsync())?.Value;
 
         static void AssertPage(AppSession app, bool tablet, string name) =>
             Assert.Equal($"GARDEVIK.Views.{(tablet ? "Tablet" : "Phone")}.{name}", app.Page.GetType().FullName);
@@ -44,7 +43,7 @@ namespace GARDEVIK.Tests
             AssertPage(app, tablet, "RulesPage");
             Assert.Equal(language, app.App.LanguageCode);
             Assert.Contains(Configuration.GetRules(language), app.Texts);
-            var db = Db(app);
+            var db = app.Db();
             var tables = await db.QueryScalarsAsync<string>("SELECT name FROM sqlite_master WHERE type = 'table'");
             Assert.Empty(Tables.Except(tables));
             var settings = (await db.Table<Setting>().ToListAsync()).ToDictionary(s => s.Key, s => s.Value);
@@ -109,7 +108,7 @@ namespace GARDEVIK.Tests
             using var data = OperatorData.Sample();
             using var first = await data.Start(tablet);
             if (tourStored)
-                await Db(first).InsertAsync(new Tour { AccessCode = "TOUR1", DaysCount = 3, StartDate = DateTime.Today });
+                await first.Db().InsertAsync(new Tour { AccessCode = "TOUR1", DaysCount = 3, StartDate = DateTime.Today });
 
             await first.AcceptRules();
 
@@ -148,11 +147,11 @@ namespace GARDEVIK.Tests
             using var data = OperatorData.Sample();
             File.SetLastWriteTime(data.PathOf("operators/2.json"), DateTime.Now.AddDays(-1));   // the server's catalogue is older
             using var first = await data.Start(locale: "pl-PL");
-            var translations = await Db(first).Table<Translation>().CountAsync();
+            var translations = await first.Db().Table<Translation>().CountAsync();
 
             using var app = await Restart(first, data, locale: "en-US");
 
-            Assert.Equal(translations, await Db(app).Table<Translation>().CountAsync());   // not downloaded again
+            Assert.Equal(translations, await app.Db().Table<Translation>().CountAsync());   // not downloaded again
             Assert.Equal("PL", app.App.LanguageCode);
             Assert.Equal("pl", Java.Util.Locale.Default.Language);
             Assert.Contains(Configuration.GetRules("PL"), app.Texts);

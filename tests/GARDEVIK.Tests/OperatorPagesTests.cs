@@ -23,7 +23,6 @@ namespace GARDEVIK.Tests
     {
         static string T(string key) => TranslationsHelper.GetString(key);
 
-        static SQLiteAsyncConnection Db(AppSession app) => new SQLiteAsyncConnection(Path.Combine(app.FilesDir, "GARDEVIK.db3"), true);
 
         static void AssertPage<TPhone, TTablet>(AppSession app, bool tablet) where TPhone : Page where TTablet : Page =>
             Assert.IsType(tablet ? typeof(TTablet) : typeof(TPhone), app.Page);
@@ -46,7 +45,7 @@ namespace GARDEVIK.Tests
                 "Krakow and Wieliczka", string.Format(T("CatalogMinimumPriceFormat"), "640 PLN"), "Two days in the old capital and its salt mine."
             }, app.Texts);
             var images = app.Screen.FindAll<CustomizableImage>().Select(i => i.ClassId).ToList();
-            Assert.Equal((await Db(app).Table<CatalogItem>().ToListAsync()).Select(c => c.ImageName), images);
+            Assert.Equal((await app.Db().Table<CatalogItem>().ToListAsync()).Select(c => c.ImageName), images);
             Assert.All(images, name => Assert.True(File.Exists(Path.Combine(app.FilesDir, name)), name + " is not in the files folder"));
 
             await app.Tap("Two days in the old capital and its salt mine.");
@@ -163,7 +162,7 @@ namespace GARDEVIK.Tests
         // each stored message's English subject and read flag, in the order stored
         static async Task<List<(string, bool)>> ReadFlags(AppSession app)
         {
-            var db = Db(app);
+            var db = app.Db();
             var flags = new List<(string, bool)>();
             foreach (var message in await db.Table<Message>().OrderBy(m => m.Id).ToListAsync())
                 flags.Add(((await db.FindAsync<Translation>(message.SubjectTranslationId)).EN, message.IsRead));
@@ -191,7 +190,7 @@ namespace GARDEVIK.Tests
             await app.Pick(1);
             await app.Tap(T("SettingsSave"));
 
-            Assert.Equal("PL", (await Db(app).Table<Setting>().FirstAsync(s => s.Key == "LanguageCode")).Value);
+            Assert.Equal("PL", (await app.Db().Table<Setting>().FirstAsync(s => s.Key == "LanguageCode")).Value);
             Assert.Equal(("PL", "pl"), (app.App.LanguageCode, Java.Util.Locale.Default.Language));
             AssertPage<Views.Phone.DashboardPage, Views.Tablet.DashboardPage>(app, tablet);
             Assert.Contains(T("DashboardProgramTitle"), app.Texts);
@@ -228,7 +227,7 @@ namespace GARDEVIK.Tests
             await app.Tap(T("CommonCancelText"));
 
             app.PageIs<Views.Tablet.AnonymousPage>();
-            Assert.Equal("EN", (await Db(app).Table<Setting>().FirstAsync(s => s.Key == "LanguageCode")).Value);
+            Assert.Equal("EN", (await app.Db().Table<Setting>().FirstAsync(s => s.Key == "LanguageCode")).Value);
             Assert.Equal("EN", app.App.LanguageCode);
             app.AssertNoErrors();
         }

@@ -105,7 +105,7 @@ namespace GARDEVIK.Tests
             Assert.IsType(View(tablet, "DashboardPage"), app.Page);
             Assert.Equal(new[] { app.Launch.AndroidId }, File.ReadAllLines(data.PathOf("devices/TOUR1.txt")));
             var json = JObject.Parse(File.ReadAllText(data.PathOf("tours/TOUR1.json")));
-            var db = Database(app);
+            var db = app.Db();
             var tour = Assert.Single(await db.Table<Tour>().ToListAsync());
             Assert.Equal(("TOUR1", "gdansk-sopot", 3, true), (tour.AccessCode, tour.Key, tour.DaysCount, tour.IsDownloaded));
             Assert.Equal((string)json["name"]["en"], await LanguageHelpers.GetTranslationAsync(db, tour.NameTranslationId, "EN"));
@@ -155,7 +155,7 @@ namespace GARDEVIK.Tests
             await app.Answer(TranslationsHelper.GetString("CommonOKText"));
             Assert.IsType(View(tablet, "ScanCodePage"), app.Page);
             Assert.True(app.Screen.FindAll<ZXingScannerView>().Single().IsAnalyzing);
-            Assert.Equal(0, await Database(app).Table<Tour>().CountAsync());
+            Assert.Equal(0, await app.Db().Table<Tour>().CountAsync());
             app.AssertNoErrors();
         }
 
@@ -183,7 +183,7 @@ namespace GARDEVIK.Tests
             await app.Screen.Run(() => Timer.Instance.Action());   // the 15 s timer ticks
             Assert.Equal(3, await MessagesCount(app));
 
-            var db = Database(app);
+            var db = app.Db();
             var read = await db.Table<Message>().FirstAsync();
             read.IsRead = true;
             await db.UpdateAsync(read);
@@ -199,8 +199,6 @@ namespace GARDEVIK.Tests
         static Type View(bool tablet, string page) =>
             typeof(App).Assembly.GetType($"GARDEVIK.Views.{(tablet ? "Tablet" : "Phone")}.{page}", true);
 
-        static SQLiteAsyncConnection Database(AppSession app) =>
-            new SQLiteAsyncConnection(Path.Combine(app.FilesDir, "GARDEVIK.db3"), true);
 
         /// <summary>
         /// The home page shows the tiles of Assets/Configuration.json with a non-zero order for this idiom and kind
