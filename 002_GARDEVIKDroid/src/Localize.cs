@@ -53,12 +53,12 @@ namespace GARDEVIK.Droid
             {
                 Criteria criteria = new Criteria { Accuracy = Accuracy.Fine };
                 // Passing true limits the choice to enabled providers; if none is enabled the
-                // result may be null.
+                // result is null and there is no position.
                 string bestProvider = locationManager.GetBestProvider(criteria, true);
 
                 // This returns a cached fix without waiting for a new one, so it can be stale or
                 // null on a fresh boot.
-                Location loc = locationManager.GetLastKnownLocation(bestProvider);
+                Location loc = bestProvider == null ? null : locationManager.GetLastKnownLocation(bestProvider);
                 if (loc != null)
                 {
                     return  new Position(loc.Latitude, loc.Longitude);

@@ -249,15 +249,16 @@ namespace Android.Locations
         public double Longitude { get; set; }
     }
 
-    /// <summary>The device's GPS is on; it has a fix only when the launch gives one (Launch.Location).</summary>
+    /// <summary>The device's GPS, on unless the launch switches it off (Launch.LocationOn); it has a fix only when the
+    /// launch gives one (Launch.Location). As on Android, a null provider name is refused.</summary>
     public class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
         readonly Launch _launch;
         internal LocationManager(Launch launch) { _launch = launch; }
-        public virtual bool IsProviderEnabled(string provider) => provider == GpsProvider;
-        public virtual string GetBestProvider(Criteria criteria, bool enabledOnly) => GpsProvider;
+        public virtual bool IsProviderEnabled(string provider) => provider == GpsProvider && _launch.LocationOn;
+        public virtual string GetBestProvider(Criteria criteria, bool enabledOnly) => !enabledOnly || _launch.LocationOn ? GpsProvider : null;
         public virtual Location GetLastKnownLocation(string provider) =>
-            provider == GpsProvider && _launch.Location is double[] l ? new Location(provider) { Latitude = l[0], Longitude = l[1] } : null;
+            provider == null ? throw new ArgumentException("invalid provider: null") : provider == GpsProvider && _launch.LocationOn && _launch.Location is double[] l ? new Location(provider) { Latitude = l[0], Longitude = l[1] } : null;
     }
 }

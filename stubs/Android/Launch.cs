@@ -37,6 +37,8 @@ namespace Android.StandIn
         public string Locale { get; set; } = CultureInfo.CurrentCulture.Name;
         /// <summary>The last GPS fix { latitude, longitude }, or null when the device has none.</summary>
         public double[] Location { get; set; }
+        /// <summary>Whether the device's location services (its GPS) are switched on.</summary>
+        public bool LocationOn { get; set; } = true;
         /// <summary>Settings.Secure.ANDROID_ID: 16 hex digits, by default the same on every launch on this machine.</summary>
         public string AndroidId { get; set; } = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName)), 0, 8).ToLowerInvariant();
 

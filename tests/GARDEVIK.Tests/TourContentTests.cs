@@ -109,10 +109,12 @@ namespace GARDEVIK.Tests
         [InlineData(false, true)]
         [InlineData(true, true)]
         [InlineData(false, false)]
-        public async Task A_trail_map_shows_its_pins_its_route_and_the_user_and_a_tapped_pin_names_its_point(bool tablet, bool located)
+        [InlineData(true, true, false)]
+        public async Task A_trail_map_shows_its_pins_its_route_and_the_user_and_a_tapped_pin_names_its_point(bool tablet, bool located, bool locationOn = true)
         {
             using var data = OperatorData.Sample();
             using var app = await data.StartWithTour("TOUR1", tablet, location: located ? new[] { 54.352, 18.646 } : null);
+            app.Launch.LocationOn = locationOn;   // location services switched off: no user marker
             await app.Tap(app.TileOf("maps"));
             await app.Tap(T("DayFormat", 1));
 
@@ -123,7 +125,7 @@ namespace GARDEVIK.Tests
             var map = app.Screen.FindAll<CustomizableMap>().Single();
             var pins = new[] { ("auto", "Upland Gate", 54.3501, 18.6476), ("auto", "Neptune's Fountain", 54.3486, 18.6532),
                 ("auto", "Green Gate", 54.3482, 18.6566) };   // the points that are not line points
-            var user = located ? new[] { ("MarkerUser.png", "", 54.352, 18.646) } : new (string, string, double, double)[0];
+            var user = located && locationOn ? new[] { ("MarkerUser.png", "", 54.352, 18.646) } : new (string, string, double, double)[0];
             Assert.Equal(pins.Concat(user),
                 map.CustomPins.Select(p => (p.Url, p.Pin.Label, Math.Round(p.Pin.Position.Latitude, 4), Math.Round(p.Pin.Position.Longitude, 4))));
             Assert.Equal(new[] { (54.3501, 18.6476), (54.3497, 18.6505), (54.3486, 18.6532), (54.3485, 18.6545), (54.3482, 18.6566) },
@@ -150,6 +152,9 @@ namespace GARDEVIK.Tests
 
             await app.Screen.Run(() => map.SendMapIconClicked(int.Parse(map.CustomPins[1].Id)));
 
+            Assert.Equal((T("MapClickedLocation"), T("MapClickedLocationNoData")), (app.Alert.Title, app.Alert.Message));
+            await app.Answer(T("CommonOKText"));
+            await app.Screen.Run(() => map.SendMapIconClicked(0));   // an id that is no stored point
             Assert.Equal((T("MapClickedLocation"), T("MapClickedLocationNoData")), (app.Alert.Title, app.Alert.Message));
             app.AssertNoErrors();
         }

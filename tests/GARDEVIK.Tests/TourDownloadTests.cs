@@ -11,6 +11,7 @@ using GARDEVIK.Models.Database;
 using GARDEVIK.ViewModels;
 using Newtonsoft.Json.Linq;
 using SQLite;
+using Xamarin.Forms;
 using Xunit;
 using ZXing.Net.Mobile.Forms;
 
@@ -31,6 +32,8 @@ namespace GARDEVIK.Tests
 
             Assert.IsType(View(tablet, "AnonymousPage"), app.Page);
             AssertTiles(app, tablet, "anonymous", "DashboardLogInTitle");
+            foreach (var image in app.Screen.FindAll<Image>().Where(i => i.Source is StreamImageSource))
+                Assert.Equal(await Load(image.Source), await Load(image.Source));   // each load reads the picture again
             await app.Back();
             AssertCloseAlert(app);
             await app.Answer(TranslationsHelper.GetString("CommonNoText"));
@@ -132,10 +135,12 @@ namespace GARDEVIK.Tests
         [InlineData("OLD1", "UpdateTourErrorTitle", "UpdateTourInactiveTour", true)]
         [InlineData("TOUR1", "UpdateTourErrorTitle", "UpdateTourInactiveOperator", false)]
         [InlineData("TOUR1", "NoInternetConnectionTitle", "NoInternetConnectionContent", true)]
-        public async Task A_code_the_server_refuses_or_cannot_answer_shows_its_alert_and_the_scan_page_again(string code, string title, string message, bool tablet)
+        [InlineData("WRONG", "UpdateTourErrorTitle", "UpdateTourIncorrectCode", false, true)]
+        [InlineData("TOUR1", "NoInternetConnectionTitle", "NoInternetConnectionContent", true, true)]
+        public async Task A_code_the_server_refuses_or_cannot_answer_shows_its_alert_and_the_scan_page_again(string code, string title, string message, bool tablet, bool tourStored = false)
         {
             using var data = OperatorData.Sample();
-            using var app = await data.StartAccepted(tablet);
+            using var app = tourStored ? await data.StartWithTour("TOUR1", tablet) : await data.StartAccepted(tablet);
             Directory.CreateDirectory(data.PathOf("devices"));
             File.WriteAllLines(data.PathOf("devices/TOUR2.txt"), new[] { "device-1", "device-2", "device-3" });
             if (message == "UpdateTourInactiveOperator")
@@ -155,7 +160,7 @@ namespace GARDEVIK.Tests
             await app.Answer(TranslationsHelper.GetString("CommonOKText"));
             Assert.IsType(View(tablet, "ScanCodePage"), app.Page);
             Assert.True(app.Screen.FindAll<ZXingScannerView>().Single().IsAnalyzing);
-            Assert.Equal(0, await app.Db().Table<Tour>().CountAsync());
+            Assert.Equal(tourStored ? 1 : 0, await app.Db().Table<Tour>().CountAsync());   // a stored tour is kept
             app.AssertNoErrors();
         }
 
@@ -193,6 +198,15 @@ namespace GARDEVIK.Tests
             Assert.Equal(2, await MessagesCount(app));
             Assert.Equal(3, await db.Table<Message>().CountAsync());
             app.AssertNoErrors();
+        }
+
+        /// <summary>Reads an image source's picture as an image view loads it.</summary>
+        static async Task<byte[]> Load(ImageSource source)
+        {
+            using var stream = await ((StreamImageSource)source).Stream(System.Threading.CancellationToken.None);
+            using var memory = new MemoryStream();
+            await stream.CopyToAsync(memory);
+            return memory.ToArray();
         }
 
         /// <summary>The phone or tablet page type with this name.</summary>

@@ -376,12 +376,13 @@ namespace GARDEVIK.Models
 
 
         /// <summary>
-        /// Empties both the grid children and the occupancy matrix; the existing row and column
-        /// definitions stay on the grid.
+        /// Empties the grid children, its row and column definitions and the occupancy matrix.
         /// </summary>
         public static void PrepareGrid(Grid rootGrid, List<List<bool>> rowColOccupied)
         {
             rootGrid.Children.Clear();
+            rootGrid.RowDefinitions.Clear();
+            rootGrid.ColumnDefinitions.Clear();
             rowColOccupied.Clear();
         }
 

@@ -224,9 +224,7 @@ namespace GARDEVIK.ViewModels
 
 			Information = information;
 			PhoneNumber = _operator.PhoneNumber;
-			// A trailing newline is appended, so this value is never empty or whitespace after
-			// Load and the website tile is always added even when the stored address is empty.
-			WebsiteAddress = _operator.WebsiteAddress + System.Environment.NewLine;
+			WebsiteAddress = _operator.WebsiteAddress;
 			EmailAddress = _operator.EmailAddress;
 		}
 

@@ -185,11 +185,6 @@ namespace GARDEVIK.ViewModels
                 LanguageHelpers.Update(languageCode);
 
 
-                // The catalogue is replaced as a whole on each update, so items from earlier runs
-                // do not pile up.
-                await connection.DropTableAsync<CatalogItem>();
-                await connection.CreateTableAsync<CatalogItem>();
-
                 HttpClient httpClient = new HttpClient();
 
                 List<CatalogItem> catalogItemsDB = new List<CatalogItem>();
@@ -204,13 +199,15 @@ namespace GARDEVIK.ViewModels
                     catalogItemDB.WebsiteAddress = catalogItemAPI.WebsiteAddress;
                     catalogItemsDB.Add(catalogItemDB);
                 }
-                // All items are inserted in one call after every translation and image has been
-                // saved.
+                // The catalogue is replaced as a whole on each update, so items from earlier runs
+                // do not pile up. All items are inserted in one call after every translation and
+                // image has been saved, so a failure before this keeps the earlier catalogue.
+                await connection.DropTableAsync<CatalogItem>();
+                await connection.CreateTableAsync<CatalogItem>();
                 await connection.InsertAllAsync(catalogItemsDB);
 
-                // Only one operator row is kept. It is recreated on every update.
-                await connection.DropTableAsync<TourOperator>();
-                await connection.CreateTableAsync<TourOperator>();
+                // Only one operator row is kept. It is recreated on every update, once its
+                // translations are saved.
                 TourOperator operatorDB = new TourOperator();
                 operatorDB.NameTranslationId = await LanguageHelpers.SaveTranslation(updateAPI.Contact.Name, connection);
                 operatorDB.StreetTranslationId = await LanguageHelpers.SaveTranslation(updateAPI.Contact.Street, connection);
@@ -229,6 +226,8 @@ namespace GARDEVIK.ViewModels
                 operatorDB.WorkingHoursFriday = updateAPI.Contact.WorkingHoursFriday;
                 operatorDB.WorkingHoursSaturday = updateAPI.Contact.WorkingHoursSaturday;
                 operatorDB.WorkingHoursSunday = updateAPI.Contact.WorkingHoursSunday;
+                await connection.DropTableAsync<TourOperator>();
+                await connection.CreateTableAsync<TourOperator>();
                 await connection.InsertAsync(operatorDB);
 
 

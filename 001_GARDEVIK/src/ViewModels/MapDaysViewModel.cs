@@ -50,7 +50,8 @@ namespace GARDEVIK.ViewModels
 		{
 			var connection = new SQLiteAsyncConnection (Configuration.DATABASE_NAME, true);
 
-			var tourDB = await connection.Table<Tour> ().FirstOrDefaultAsync ();
+			// With no tour row an empty tour stands in, so the list stays empty.
+			var tourDB = await connection.Table<Tour> ().FirstOrDefaultAsync () ?? new Tour ();
 			var list = new List<MapDaysItemViewModel> ();
 
 			// Trails are read once for the whole tour, then split by day in memory, so each day

@@ -168,9 +168,8 @@ namespace GARDEVIK.ViewModels
                 CenterLongitude = points[0].Longitude;
             }
             
-            // A new list is assigned before filling it, so the Pins notification fires while the
-            // list is still empty. Pins added afterwards raise no change, and a bound map only
-            // sees them if it reads the list again later.
+            // A new list is assigned before filling it, so Pins is raised again once every pin
+            // has been added.
             Pins = new List<CustomPin>();
 
             // Each label is awaited in turn, one translation lookup per point, so pins keep the
@@ -196,13 +195,13 @@ namespace GARDEVIK.ViewModels
                 mapPin.Url = "auto";
                 Pins.Add(mapPin);
             }
+            OnPropertyChanged("Pins");
 
             // The route uses all points of the trail, pins included, in the order the table
             // returns them. No ordering column is applied.
             var routepointsDB = await Database.Table<BasicTrailPoint>().Where(p => p.TrailId == trailDB.Id).ToListAsync();
 
-            // Same pattern as Pins: the notification is raised for an empty list, before the
-            // points are added.
+            // Same pattern as Pins: the notification is raised again after the points are added.
             TrailPoints = new List<Position>();
 
             foreach (var routepointDB in routepointsDB)
@@ -213,6 +212,7 @@ namespace GARDEVIK.ViewModels
 
                 TrailPoints.Add(routepoint);
             }
+            OnPropertyChanged("TrailPoints");
         }
 
     }

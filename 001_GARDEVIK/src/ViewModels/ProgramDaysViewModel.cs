@@ -72,9 +72,9 @@ namespace GARDEVIK.ViewModels
             var connection = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
             List<ProgramDaysItemViewModel> itemsModel = new List<ProgramDaysItemViewModel>();
 
-            // Only the first tour row is used; with an empty Tour table tourDB is null and the
-            // next line throws.
-            var tourDB = await connection.Table<Tour>().FirstOrDefaultAsync();
+            // Only the first tour row is used; with an empty Tour table an empty tour stands in
+            // and no days are listed.
+            var tourDB = await connection.Table<Tour>().FirstOrDefaultAsync() ?? new Tour();
             var itemsDB = await connection.Table<ProgramItem>().Where(i => i.TourId == tourDB.Id).ToListAsync();
 
             // Days are numbered from 1 to DaysCount inclusive, so a tour with DaysCount 3 yields

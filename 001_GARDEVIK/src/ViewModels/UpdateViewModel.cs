@@ -77,31 +77,6 @@ namespace GARDEVIK.ViewModels
             // The second argument makes SQLite-net store DateTime values as ticks.
             var connection = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
 
-            //Get a list of all existing ProgramItems, Attractions, AlarmNumbers, BasicTrails and BasicTrailPoints and delete them to avoid duplicates
-            var existingProgramItems = await connection.Table<ProgramItem>().ToListAsync();
-            await this.DeleteAll(connection, existingProgramItems);
-            var existingAttractions = await connection.Table<Attraction>().ToListAsync();
-            await this.DeleteAll(connection, existingAttractions);
-            var existingAlarmNumbers = await connection.Table<AlarmNumber>().ToListAsync();
-            await this.DeleteAll(connection, existingAlarmNumbers);
-            var existingBasicTrails = await connection.Table<BasicTrail>().ToListAsync();
-            var existingBasicTrailsIds = existingBasicTrails.Select(t => t.Id).ToList();
-            // Points are selected by the ids of the trails read just above, so a point whose trail
-            // row is already gone stays in the table.
-            var existingBasicTrailPoints = await connection.Table<BasicTrailPoint>().Where(p => existingBasicTrailsIds.Contains(p.TrailId)).ToListAsync();
-            // Children are deleted before their parents, using the id lists captured before either
-            // delete.
-            await this.DeleteAll(connection, existingBasicTrailPoints);
-            await this.DeleteAll(connection, existingBasicTrails);
-            var existingNotes = await connection.Table<Note>().ToListAsync();
-            var existingNotesIds = existingNotes.Select(n => n.Id).ToList();
-            // Sections are matched to notes by NoteId in the same way as points to trails.
-            var existingNoteSections = await connection.Table<NoteSection>().Where(s => existingNotesIds.Contains(s.NoteId)).ToListAsync();
-            await this.DeleteAll(connection, existingNoteSections);
-            await this.DeleteAll(connection, existingNotes);
-            var existingTours = await connection.Table<Tour>().ToListAsync();
-            await this.DeleteAll(connection, existingTours);
-
             // A null result is reported to the user as having no internet connection.
             var updateDTO = await APIHelpers.Get<UpdateDTO>(string.Format("update?code={0}&tid={1}&did={2}", accessCode, 2, DeviceCode.Get()));
             if (updateDTO == null)
@@ -139,6 +114,31 @@ namespace GARDEVIK.ViewModels
                 await DialogHelpers.ShowWithOK(TranslationsHelper.GetString("UpdateTourErrorTitle"), TranslationsHelper.GetString(explanation), this.Page);
                 return false;
             }
+
+            //Get a list of all existing ProgramItems, Attractions, AlarmNumbers, BasicTrails and BasicTrailPoints and delete them to avoid duplicates
+            var existingProgramItems = await connection.Table<ProgramItem>().ToListAsync();
+            await this.DeleteAll(connection, existingProgramItems);
+            var existingAttractions = await connection.Table<Attraction>().ToListAsync();
+            await this.DeleteAll(connection, existingAttractions);
+            var existingAlarmNumbers = await connection.Table<AlarmNumber>().ToListAsync();
+            await this.DeleteAll(connection, existingAlarmNumbers);
+            var existingBasicTrails = await connection.Table<BasicTrail>().ToListAsync();
+            var existingBasicTrailsIds = existingBasicTrails.Select(t => t.Id).ToList();
+            // Points are selected by the ids of the trails read just above, so a point whose trail
+            // row is already gone stays in the table.
+            var existingBasicTrailPoints = await connection.Table<BasicTrailPoint>().Where(p => existingBasicTrailsIds.Contains(p.TrailId)).ToListAsync();
+            // Children are deleted before their parents, using the id lists captured before either
+            // delete.
+            await this.DeleteAll(connection, existingBasicTrailPoints);
+            await this.DeleteAll(connection, existingBasicTrails);
+            var existingNotes = await connection.Table<Note>().ToListAsync();
+            var existingNotesIds = existingNotes.Select(n => n.Id).ToList();
+            // Sections are matched to notes by NoteId in the same way as points to trails.
+            var existingNoteSections = await connection.Table<NoteSection>().Where(s => existingNotesIds.Contains(s.NoteId)).ToListAsync();
+            await this.DeleteAll(connection, existingNoteSections);
+            await this.DeleteAll(connection, existingNotes);
+            var existingTours = await connection.Table<Tour>().ToListAsync();
+            await this.DeleteAll(connection, existingTours);
 
             // One client is shared by every image download in this update.
             HttpClient httpClient = new HttpClient();

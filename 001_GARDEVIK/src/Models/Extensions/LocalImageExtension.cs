@@ -35,11 +35,11 @@ namespace GARDEVIK.Models.Extensions
 
                 try
                 {
-                    // The stream is opened here, once; the ImageSource factory returns that same
-                    // stream instance.
-                    var stream = DependencyService.Get<IStreamable>().GetStream(path);
+                    // The stream is opened here once to find the asset; the ImageSource factory
+                    // opens a new stream for each load.
+                    DependencyService.Get<IStreamable>().GetStream(path).Dispose();
 
-                    return ImageSource.FromStream(() => stream);
+                    return ImageSource.FromStream(() => DependencyService.Get<IStreamable>().GetStream(path));
                 }
                 catch (Exception)
                 {
@@ -94,8 +94,8 @@ namespace GARDEVIK.Models.Extensions
                         path = path.Split('/').Last();
                         try
                         {
-                            var stream = DependencyService.Get<IStreamable>().GetStream(path);
-                            return ImageSource.FromStream(() => stream);
+                            DependencyService.Get<IStreamable>().GetStream(path).Dispose();
+                            return ImageSource.FromStream(() => DependencyService.Get<IStreamable>().GetStream(path));
                         }
                         catch (Exception)
                         {
@@ -140,8 +140,8 @@ namespace GARDEVIK.Models.Extensions
                         path = path.Split('/').Last();
                         try
                         {
-                            var stream = DependencyService.Get<IStreamable>().GetStream(path);
-                            return ImageSource.FromStream(() => stream);
+                            DependencyService.Get<IStreamable>().GetStream(path).Dispose();
+                            return ImageSource.FromStream(() => DependencyService.Get<IStreamable>().GetStream(path));
                         }
                         catch (Exception)
                         {

@@ -126,11 +126,13 @@ namespace GARDEVIK.Views.Phone
                 _map.CustomPins.Add(new CustomPin() { Pin = new Xamarin.Forms.Maps.Pin() { Type = PinType.Place, Position = pos.Value, Label = "" }, Url = "MarkerUser.png" });
 
 
-            // On iOS the custom pins are also copied into the standard Pins collection, including
-            // the user-position pin added just above; other platforms draw only from CustomPins.
+            // On iOS the custom pins are also copied into the standard Pins collection, cleared
+            // first, including the user-position pin added just above; other platforms draw only
+            // from CustomPins.
             if (Device.OS == TargetPlatform.iOS)
             {
 
+                _map.Pins.Clear();
                 foreach (var pin in _map.CustomPins)
                     _map.Pins.Add(pin.Pin);
            
@@ -147,11 +149,10 @@ namespace GARDEVIK.Views.Phone
 
             SQLiteAsyncConnection connection = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
 
-            // FirstOrDefaultAsync returns null when no point has this id, and the next line reads
-            // point without a check.
+            // FirstOrDefaultAsync returns null when no point has this id; such a pin has no name.
             var point = await connection.Table<BasicTrailPoint>().Where(p => p.Id == pointId).FirstOrDefaultAsync();
 
-            string value = await LanguageHelpers.GetTranslationAsync(connection, point.NameTranslationId, languageCode);
+            string value = point == null ? null : await LanguageHelpers.GetTranslationAsync(connection, point.NameTranslationId, languageCode);
 
             // An empty or missing translation falls back to a generic no-data message.
             if (string.IsNullOrEmpty(value))

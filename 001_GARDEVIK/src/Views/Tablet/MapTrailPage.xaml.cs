@@ -120,9 +120,11 @@ namespace GARDEVIK.Views.Tablet
                 });
             }
 
-            // On iOS the custom pins are also copied into the standard Pins collection.
+            // On iOS the custom pins are also copied into the standard Pins collection, cleared
+            // first.
             if (Device.OS == TargetPlatform.iOS)
             {
+                _map.Pins.Clear();
                 foreach (var customPin in _map.CustomPins)
                 {
                     _map.Pins.Add(customPin.Pin);
@@ -137,11 +139,10 @@ namespace GARDEVIK.Views.Tablet
             var languageCode = (Application.Current as App).LanguageCode;
             var connection = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
 
-            // FirstOrDefaultAsync yields null when no point has this id, and the next call reads
-            // point.NameTranslationId.
+            // FirstOrDefaultAsync yields null when no point has this id; such a pin has no name.
             var point = await connection.Table<BasicTrailPoint>().Where(p => p.Id == pointId).FirstOrDefaultAsync();
 
-            var pointName = await LanguageHelpers.GetTranslationAsync(connection,
+            var pointName = point == null ? null : await LanguageHelpers.GetTranslationAsync(connection,
                 point.NameTranslationId, languageCode);
 
             // An empty or missing translation falls back to the stored "no data" message, so the
