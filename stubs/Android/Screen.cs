@@ -196,9 +196,16 @@ namespace Android.StandIn
         {
             FileImageSource file => Path.GetFileName(file.File),
             UriImageSource uri => Path.GetFileName(uri.Uri.AbsolutePath),
-            StreamImageSource stream when stream.Stream?.Invoke(CancellationToken.None).Result is FileStream asset => Path.GetFileName(asset.Name),
+            StreamImageSource stream when stream.Stream?.Invoke(CancellationToken.None).Result is FileStream asset => AssetName(asset),
             _ => null
         };
+
+        // each load opens its own stream, so the one opened for the name is closed again
+        static string AssetName(FileStream asset)
+        {
+            using (asset)
+                return Path.GetFileName(asset.Name);
+        }
 
         static List<string> TextsIn(Element element) => Tree(element, true).Select(e => e switch
         {
