@@ -24,7 +24,7 @@ namespace GARDEVIK
 		/// <summary>
 		/// Navigation is allowed from startup until something sets this to false.
 		/// </summary>
-		private bool isReadForNavigation = true;
+		private bool isReadyForNavigation = true;
 
 		public string LanguageCode
 		{
@@ -134,14 +134,14 @@ namespace GARDEVIK
 
 		public bool IsReadyForNavigation
 		{
-			get { return isReadForNavigation; }
+			get { return isReadyForNavigation; }
 			set 
 			{ 
-				if (object.Equals(isReadForNavigation, value))
+				if (object.Equals(isReadyForNavigation, value))
 				{
 					return;
 				}
-				isReadForNavigation = value;
+				isReadyForNavigation = value;
 				OnPropertyChanged();
 			}
 		}
@@ -157,7 +157,7 @@ namespace GARDEVIK
 			this.MainPage = InitializationPageFactory.Create();
 		}
 
-		protected async override void OnStart()
+		protected override void OnStart()
 		{
 		}
 

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using GARDEVIK.Models.API;
 using Newtonsoft.Json;
@@ -16,7 +17,7 @@ namespace GARDEVIK.Models
         public static ConfigurationDTO Get()
         {
             var assembly = typeof(ConfigurationHelpers).GetTypeInfo().Assembly;
-            using (var stream = new global::System.IO.StreamReader(assembly.GetManifestResourceStream("GARDEVIK.Assets.Configuration.json")))
+            using (var stream = new StreamReader(assembly.GetManifestResourceStream("GARDEVIK.Assets.Configuration.json")))
             {
                 return JsonConvert.DeserializeObject<ConfigurationDTO>(stream.ReadToEnd());
             }

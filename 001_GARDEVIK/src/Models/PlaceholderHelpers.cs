@@ -10,7 +10,7 @@ namespace GARDEVIK.Models
         /// <summary>
         /// Returns the image name, or the placeholder when there is none.
         /// </summary>
-        public static string Support(this string imageName)
+        public static string OrPlaceholder(this string imageName)
         {
             return string.IsNullOrEmpty(imageName) ? PLACEHOLDER : imageName;
         }

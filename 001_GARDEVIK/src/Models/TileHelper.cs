@@ -23,7 +23,7 @@ namespace GARDEVIK.Models
         public static void InsertTileTablet(TileViewModel model, Grid grid, List<List<bool>> occupiedRowsColumns)
         {
             var control = new TileControl { BindingContext = model };
-            var firstInstert = false;
+            var isTileInserted = false;
 
             // Long and Big are swapped for both the guest and anonymous sizes on every call, so
             // inserting the same model twice swaps them back.
@@ -88,7 +88,7 @@ namespace GARDEVIK.Models
             switch (model.Size)
             {
                 case TileSize.TabletSmall:
-                    while (!firstInstert)
+                    while (!isTileInserted)
                     {
                         for (int i = 0; i < occupiedRowsColumns.Count; i++)
                         {
@@ -98,11 +98,11 @@ namespace GARDEVIK.Models
                                 {
                                     occupiedRowsColumns[i][j] = true;
                                     grid.Children.Add(control, i, i + height, j, j + width);
-                                    firstInstert = true;
+                                    isTileInserted = true;
                                     break;
                                 }
                             }
-                            if (firstInstert) break;
+                            if (isTileInserted) break;
                             // Only when the last usable column is reached does a new one get
                             // added, e.g. with 3 columns and height 1 this fires at i = 2.
                             if (occupiedRowsColumns.Count == i + height)
@@ -116,7 +116,7 @@ namespace GARDEVIK.Models
                 // Big takes a 2x2 block; all four cells are checked before any is marked, so a
                 // partial overlap never reserves cells.
                 case TileSize.TabletBig:
-                    while (!firstInstert)
+                    while (!isTileInserted)
                     {
                         for (int i = 0; i < occupiedRowsColumns.Count - 1; i++)
                         {
@@ -131,11 +131,11 @@ namespace GARDEVIK.Models
                                     occupiedRowsColumns[i][j + 1] = true;
                                     occupiedRowsColumns[i + 1][j + 1] = true;
                                     grid.Children.Add(control, i, i + height, j, j + width);
-                                    firstInstert = true;
+                                    isTileInserted = true;
                                     break;
                                 }
                             }
-                            if (firstInstert) break;
+                            if (isTileInserted) break;
                             if (occupiedRowsColumns.Count == i + height)
                                 AddCol(grid, occupiedRowsColumns);
 
@@ -145,7 +145,7 @@ namespace GARDEVIK.Models
 
                 // Long takes the same row in two neighbouring columns.
                 case TileSize.TabletLong:
-                    while (!firstInstert)
+                    while (!isTileInserted)
                     {
                         for (int i = 0; i < occupiedRowsColumns.Count - 1; i++)
                         {
@@ -156,11 +156,11 @@ namespace GARDEVIK.Models
                                     occupiedRowsColumns[i][j] = true;
                                     occupiedRowsColumns[i + 1][j] = true;
                                     grid.Children.Add(control, i, i + height, j, j + width);
-                                    firstInstert = true;
+                                    isTileInserted = true;
                                     break;
                                 }
                             }
-                            if (firstInstert) break;
+                            if (isTileInserted) break;
                             if (occupiedRowsColumns.Count == i + height)
                                 AddCol(grid, occupiedRowsColumns);
 
@@ -192,7 +192,7 @@ namespace GARDEVIK.Models
         {
             Models.Interfaces.ITileableControl control = new Views.Phone.Controls.TileControl();
             control.BindingContext = model;
-            var firstInstert = false;
+            var isTileInserted = false;
 
             if (model.Size == TileSize.PhoneSmall)
             {
@@ -215,7 +215,7 @@ namespace GARDEVIK.Models
 
             }
 
-            _InsertTile(model.Size, firstInstert, occupiedRowsColumns, grid, control);
+            _InsertTile(model.Size, isTileInserted, occupiedRowsColumns, grid, control);
 
         }
 

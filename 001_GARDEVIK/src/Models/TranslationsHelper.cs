@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Resources;
 using Newtonsoft.Json;
@@ -27,17 +28,16 @@ namespace GARDEVIK.Models
                 try
                 {
                     var resourceFilePath = $"GARDEVIK.Assets.Translations.{language}.json";
-                    using (var stream = new global::System.IO.StreamReader(assembly.GetManifestResourceStream(resourceFilePath)))
+                    using (var stream = new StreamReader(assembly.GetManifestResourceStream(resourceFilePath)))
                     {
                         var dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(stream.ReadToEnd());
                         Translations.Add(language, dict);
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    var defaultLanguage = "EN"; 
-                    var resourceFilePath = $"GARDEVIK.Assets.Translations.{defaultLanguage}.json";
-                    using (var stream = new global::System.IO.StreamReader(assembly.GetManifestResourceStream(resourceFilePath)))
+                    var resourceFilePath = $"GARDEVIK.Assets.Translations.{Configuration.DEFAULT_LANGUAGE}.json";
+                    using (var stream = new StreamReader(assembly.GetManifestResourceStream(resourceFilePath)))
                     {
                         var dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(stream.ReadToEnd());
                         Translations.Add(language, dict);

@@ -187,18 +187,18 @@ namespace GARDEVIK.ViewModels
             layout.Children.Clear();
 
             var first = true;
-            foreach (var i in Tiles)
+            foreach (var tile in Tiles)
             {
-                var cont = new Views.Tablet.Controls.TileControl
+                var tileControl = new Views.Tablet.Controls.TileControl
                 {
-                    BindingContext = i,
+                    BindingContext = tile,
                     WidthRequest = 250,
                     HeightRequest = 250,
                     Margin = new Thickness(first ? 20 : 0, 0, 20, 0)
                 };
                 first = false;
 
-                layout.Children.Add(cont);
+                layout.Children.Add(tileControl);
             }
         }
     }

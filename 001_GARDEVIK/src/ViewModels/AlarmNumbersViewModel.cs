@@ -80,7 +80,7 @@ namespace GARDEVIK.ViewModels
 
 					var number = Numbers [layout.Children.Count];
 
-					var contactView = new AlarmNumbersControl () {
+					var numberView = new AlarmNumbersControl () {
 						BindingContext = number
 					};
 					// The command is set on each number's model, so tapping calls that number with
@@ -89,7 +89,7 @@ namespace GARDEVIK.ViewModels
 						CallHelpers.Call(number.Phone, number.Name);
 					});
 
-					layout.Children.Add (contactView);
+					layout.Children.Add (numberView);
 					return true; // True = Repeat again, False = Stop the timer
 				});
 			}

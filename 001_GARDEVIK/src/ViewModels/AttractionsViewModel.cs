@@ -90,7 +90,7 @@ namespace GARDEVIK.ViewModels
                     Name = await LanguageHelpers.GetTranslationAsync(connection, itemDB.NameTranslationId, languageCode),
                     Subtitle = subtitle,
                     Description = await LanguageHelpers.GetTranslationAsync(connection, itemDB.DescriptionTranslationId, languageCode),
-					PhotoUrl = PlaceholderHelpers.Support(itemDB.ImageName)
+					PhotoUrl = PlaceholderHelpers.OrPlaceholder(itemDB.ImageName)
                 };
                 itemsModel.Add(item);
             }
@@ -102,10 +102,10 @@ namespace GARDEVIK.ViewModels
         /// <summary>
         /// Width is recomputed for every control here, whereas the overload below computes it once.
         /// </summary>
-        public void AddItems(StackLayout offers)
+        public void AddItems(StackLayout layout)
         {
             // Controls are added only to an empty layout, so a second call does nothing.
-            if (offers.Children.Count == 0)
+            if (layout.Children.Count == 0)
             {
                 foreach (var item in Items)
                 {
@@ -124,7 +124,7 @@ namespace GARDEVIK.ViewModels
                         var control = new SlidesControlNoCmd();
                         control.BindingContext = item;
                         control.WidthRequest = GetSlideItemSize();
-                        offers.Children.Add(control);
+                        layout.Children.Add(control);
                     });
                 }
             }

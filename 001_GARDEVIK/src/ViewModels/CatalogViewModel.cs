@@ -68,7 +68,7 @@ namespace GARDEVIK.ViewModels
 					Name = await LanguageHelpers.GetTranslationAsync (connection, itemDB.NameTranslationId, languageCode),
 					Subtitle = price,
 					Description = await LanguageHelpers.GetTranslationAsync (connection, itemDB.DescriptionTranslationId, languageCode),
-					PhotoUrl = PlaceholderHelpers.Support (itemDB.ImageName)
+					PhotoUrl = PlaceholderHelpers.OrPlaceholder (itemDB.ImageName)
 				};
 
 				itemsModel.Add (itemModel);

@@ -206,26 +206,21 @@ namespace GARDEVIK.ViewModels
 
 			// FirstOrDefaultAsync yields null on an empty table, and the next line then
 			// dereferences it, so at least one TourOperator row must exist.
-			var _operator = await connection.Table<TourOperator>().FirstOrDefaultAsync();
+			var operatorDB = await connection.Table<TourOperator>().FirstOrDefaultAsync();
 
-			var street = await LanguageHelpers.GetTranslationAsync(connection, _operator.StreetTranslationId, languageCode);
-			var addressFirst = street;
-			var addressSecond = _operator.PostalCode + " " + await LanguageHelpers.GetTranslationAsync(connection, _operator.CityTranslationId, languageCode);
-			var country = await LanguageHelpers.GetTranslationAsync(connection, _operator.CountryTranslationId, languageCode);
+			var street = await LanguageHelpers.GetTranslationAsync(connection, operatorDB.StreetTranslationId, languageCode);
+			var addressSecond = operatorDB.PostalCode + " " + await LanguageHelpers.GetTranslationAsync(connection, operatorDB.CityTranslationId, languageCode);
+			var country = await LanguageHelpers.GetTranslationAsync(connection, operatorDB.CountryTranslationId, languageCode);
 			// Produces three lines, for example "Main St 1", "1234 Town" and "Country"; the postal
 			// code and city share the second line, separated by one space.
-			var address = addressFirst + System.Environment.NewLine + addressSecond + System.Environment.NewLine + country;
-			var name = await LanguageHelpers.GetTranslationAsync(connection, _operator.NameTranslationId, languageCode);
-
-			Name = name;
+			var address = street + System.Environment.NewLine + addressSecond + System.Environment.NewLine + country;
+			Name = await LanguageHelpers.GetTranslationAsync(connection, operatorDB.NameTranslationId, languageCode);
 			Address = address;
 
-			var information = await LanguageHelpers.GetTranslationAsync(connection, _operator.RegistrationTranslationId, languageCode);
-
-			Information = information;
-			PhoneNumber = _operator.PhoneNumber;
-			WebsiteAddress = _operator.WebsiteAddress;
-			EmailAddress = _operator.EmailAddress;
+			Information = await LanguageHelpers.GetTranslationAsync(connection, operatorDB.RegistrationTranslationId, languageCode);
+			PhoneNumber = operatorDB.PhoneNumber;
+			WebsiteAddress = operatorDB.WebsiteAddress;
+			EmailAddress = operatorDB.EmailAddress;
 		}
 
 		/// <summary>
@@ -373,18 +368,18 @@ namespace GARDEVIK.ViewModels
 			// Only the first tile gets a 20-unit left margin; every tile has 20 on the right, so
 			// gaps stay 20 throughout.
 			var firstTime = true;
-			foreach (var _tile in Tiles)
+			foreach (var tileModel in Tiles)
 			{
-				var tile = new Views.Tablet.Controls.TileControl
+				var tileControl = new Views.Tablet.Controls.TileControl
 				{
-					BindingContext = _tile,
+					BindingContext = tileModel,
 					WidthRequest = 250,
 					HeightRequest = 250,
 					Margin = new Thickness(firstTime ? 20 : 0, 0, 20, 0)
 				};
 				firstTime = false;
 
-				layout.Children.Add(tile);
+				layout.Children.Add(tileControl);
 			}
 		}
 

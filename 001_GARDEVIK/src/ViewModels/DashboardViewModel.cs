@@ -153,8 +153,7 @@ namespace GARDEVIK.ViewModels
 
 		public async Task DownloadMessages()
 		{
-			var count = await DownloadAndGetMessages();
-			MessagesCount = count;
+			MessagesCount = await DownloadAndGetMessages();
 		}
 		public void UpdateMessagesCount()
 		{

@@ -37,8 +37,7 @@ namespace GARDEVIK.ViewModels
                 // stays at MinValue.
                 try
                 {
-                    int countSetting = await connection.Table<Setting>().CountAsync();
-                    isInitialized = countSetting > 0;
+                    isInitialized = await connection.Table<Setting>().CountAsync() > 0;
 
                     if (isInitialized)
                     {
@@ -50,8 +49,8 @@ namespace GARDEVIK.ViewModels
                             (Application.Current as App).LanguageCode = storedLanguage.Value;
                             LanguageHelpers.Update(storedLanguage.Value);
                         }
-                        Setting configurationSetting = await connection.Table<Setting>().Where(s => s.Key == "LastCatalogUpdateDate").FirstOrDefaultAsync();
-                        lastUpdateDate = DateTime.Parse(configurationSetting.Value);
+                        Setting storedLastUpdate = await connection.Table<Setting>().Where(s => s.Key == "LastCatalogUpdateDate").FirstOrDefaultAsync();
+                        lastUpdateDate = DateTime.Parse(storedLastUpdate.Value);
                     }
                 }
                 catch (Exception)
@@ -63,10 +62,7 @@ namespace GARDEVIK.ViewModels
                 // earlier is still usable.
                 if (updateAPI == null)
                 {
-                    if (!isInitialized)
-                        return false;
-                    
-                    return true;
+                    return isInitialized;
                 }
 
                 // Skips the download only when the server date is strictly earlier than the last
@@ -293,8 +289,8 @@ namespace GARDEVIK.ViewModels
         public async Task<bool> HaveBeenRulesAlreadyAccepted()
         {
             SQLiteAsyncConnection connection = new SQLiteAsyncConnection(Configuration.DATABASE_NAME);
-            Setting settingNotificationsOn = await connection.Table<Setting>().Where(s => s.Key == "AreRulesAccepted").FirstOrDefaultAsync();
-            return settingNotificationsOn.Value == "1";
+            Setting settingRulesAccepted = await connection.Table<Setting>().Where(s => s.Key == "AreRulesAccepted").FirstOrDefaultAsync();
+            return settingRulesAccepted.Value == "1";
         }
 
 
@@ -306,47 +302,13 @@ namespace GARDEVIK.ViewModels
         /// <summary>
         /// Keeps the handler list out of serialization.
         /// </summary>
-        [NonSerialized]
-        private PropertyChangedEventHandler _propertyChanged;
-        /// <summary>
-        /// Handlers are added and removed without a lock. If another thread changed the field
-        /// between the read and the swap, CompareExchange returns a different value and the loop
-        /// retries against it.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged
-        {
-            add
-            {
-                PropertyChangedEventHandler initialValue;
-                PropertyChangedEventHandler newValue;
-                var valueBeforeSet = _propertyChanged;
-                do
-                {
-                    initialValue = valueBeforeSet;
-                    newValue = (PropertyChangedEventHandler)Delegate.Combine(initialValue, value);
-                    valueBeforeSet = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newValue, initialValue);
-                }
-                while (valueBeforeSet != initialValue);
-            }
-            remove
-            {
-                PropertyChangedEventHandler initialValue;
-                PropertyChangedEventHandler newValue;
-                var valueBeforeSet = _propertyChanged;
-                do
-                {
-                    initialValue = valueBeforeSet;
-                    newValue = (PropertyChangedEventHandler)Delegate.Remove(initialValue, value);
-                    valueBeforeSet = System.Threading.Interlocked.CompareExchange(ref _propertyChanged, newValue, initialValue);
-                }
-                while (valueBeforeSet != initialValue);
-            }
-        }
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
         public virtual void OnPropertyChanged(string propertyName)
         {
             // The local copy keeps a handler removed on another thread from turning the field null
             // between the check and the call.
-            var handler = _propertyChanged;
+            var handler = PropertyChanged;
             if (handler != null) { handler(this, new PropertyChangedEventArgs(propertyName)); }
         }
     }

@@ -92,7 +92,7 @@ namespace GARDEVIK.ViewModels
             var connection = new SQLiteAsyncConnection(Models.Configuration.DATABASE_NAME);
 
             //Get Tour Id for retrive information about trails
-            var tourDB = await connection.Table<GARDEVIK.Models.Database.Tour>().FirstOrDefaultAsync();
+            var tourDB = await connection.Table<Tour>().FirstOrDefaultAsync();
 
             //Get information about trails
             var dbTrails = await connection.Table<BasicTrail>().Where(i => i.TourId == tourDB.Id && i.DayNumber == this.DayNumber).ToListAsync();
@@ -162,7 +162,7 @@ namespace GARDEVIK.ViewModels
                     // are appended in Items order one per tick.
                     var item = this.Items[layout.Children.Count];
 
-                    IMapTrailPage page = Views.Interfaces.MapTrailPageFactory.Create();
+                    IMapTrailPage page = MapTrailPageFactory.Create();
                     page.TrailId = item.TrailId;
 
                     item.CmdTapped = new Command(async () =>
@@ -172,7 +172,7 @@ namespace GARDEVIK.ViewModels
                         if (Models.NavigationHelpers.IsEnabled())
                         {
                             Models.NavigationHelpers.Disable();
-                            await navigation.PushModalAsync((Page)(object)page, false);
+                            await navigation.PushModalAsync((Page)page, false);
                         }
                     });
 

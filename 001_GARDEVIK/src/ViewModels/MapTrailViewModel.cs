@@ -149,16 +149,13 @@ namespace GARDEVIK.ViewModels
         /// </summary>
         public async Task Load(string languageCode)
         {
-            var Database = new SQLiteAsyncConnection(Configuration.DATABASE_NAME);
+            var connection = new SQLiteAsyncConnection(Configuration.DATABASE_NAME);
 
-            // tourDB is read but not used below.
-            var tourDB = await Database.Table<Tour>().FirstOrDefaultAsync();
-
-            var trailDB = await Database.Table<BasicTrail>().Where(i => i.Id == this.TrailId).FirstOrDefaultAsync();
-            Name = await LanguageHelpers.GetTranslationAsync(Database, trailDB.NameTranslationId, languageCode);
+            var trailDB = await connection.Table<BasicTrail>().Where(i => i.Id == this.TrailId).FirstOrDefaultAsync();
+            Name = await LanguageHelpers.GetTranslationAsync(connection, trailDB.NameTranslationId, languageCode);
 
             // Only non-line points become pins; line points are route shape only.
-            var points = await Database.Table<BasicTrailPoint>().Where(p => p.TrailId == trailDB.Id && p.IsLinePoint == false).ToListAsync();
+            var points = await connection.Table<BasicTrailPoint>().Where(p => p.TrailId == trailDB.Id && p.IsLinePoint == false).ToListAsync();
 
             // The map centres on the first pin point. With no pins the centre keeps its previous
             // value, zero on a new instance.
@@ -183,7 +180,7 @@ namespace GARDEVIK.ViewModels
                     Pin = new Pin
                     {
 
-                        Label = await LanguageHelpers.GetTranslationAsync(Database, point.NameTranslationId, languageCode),
+                        Label = await LanguageHelpers.GetTranslationAsync(connection, point.NameTranslationId, languageCode),
                         Position = new Position(point.Latitude, point.Longitude),
                         Type = PinType.Place
                     }
@@ -199,7 +196,7 @@ namespace GARDEVIK.ViewModels
 
             // The route uses all points of the trail, pins included, in the order the table
             // returns them. No ordering column is applied.
-            var routepointsDB = await Database.Table<BasicTrailPoint>().Where(p => p.TrailId == trailDB.Id).ToListAsync();
+            var routepointsDB = await connection.Table<BasicTrailPoint>().Where(p => p.TrailId == trailDB.Id).ToListAsync();
 
             // Same pattern as Pins: the notification is raised again after the points are added.
             TrailPoints = new List<Position>();
@@ -208,9 +205,7 @@ namespace GARDEVIK.ViewModels
             {
                 // Stored coordinates are float and widened to double for Position. This keeps
                 // float precision, about seven significant digits.
-                var routepoint = new Position((double)routepointDB.Latitude, (double)routepointDB.Longitude);
-
-                TrailPoints.Add(routepoint);
+                TrailPoints.Add(new Position(routepointDB.Latitude, routepointDB.Longitude));
             }
             OnPropertyChanged("TrailPoints");
         }

@@ -152,8 +152,8 @@ namespace GARDEVIK.ViewModels
 			var connection = new SQLiteAsyncConnection (Configuration.DATABASE_NAME, true);
 
 			var messagesModel = new List<MessageViewModel> ();
-			var messages = await connection.Table<Models.Database.Message> ().OrderByDescending (m => m.Id).ToListAsync ();
-			foreach (var messageDB in messages) {
+			var messagesDB = await connection.Table<Models.Database.Message> ().OrderByDescending (m => m.Id).ToListAsync ();
+			foreach (var messageDB in messagesDB) {
 				var message = new MessageViewModel ();
 				message.Id = messageDB.Id;
 				message.Subject = await LanguageHelpers.GetTranslationAsync (connection, messageDB.SubjectTranslationId, languageCode);
@@ -189,7 +189,6 @@ namespace GARDEVIK.ViewModels
 			layout.Children.Clear();
 			foreach (var message in Messages) {
 				var control = new MessagesControl ();
-				message.Subject = message.Subject;
 				// Each command captures its own message and control, so a tap acts only on that
 				// row.
 				message.CmdMain = new Command (async () => {

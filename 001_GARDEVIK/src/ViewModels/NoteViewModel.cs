@@ -204,7 +204,7 @@ namespace GARDEVIK.ViewModels
                 {
                     Name = await LanguageHelpers.GetTranslationAsync(connection, itemDB.NameTranslationId, languageCode),
                     Description = await LanguageHelpers.GetTranslationAsync(connection, itemDB.TextTranslationId, languageCode),
-                    PhotoUrl = itemDB.ImageName.Support()
+                    PhotoUrl = itemDB.ImageName.OrPlaceholder()
                 };
                 itemsModel.Add(item);
             }
@@ -216,11 +216,11 @@ namespace GARDEVIK.ViewModels
             HasItems = Items.Count > 0;
         }
 
-        public void AddItems(StackLayout offers)
+        public void AddItems(StackLayout layout)
         {
             // Runs only on an empty layout, so a repeat call adds no duplicate cards; a layout
             // that already holds children is left as it is.
-            if (offers.Children.Count == 0)
+            if (layout.Children.Count == 0)
             {
                 // Every card is added in its own main-thread callback, so the cards appear after
                 // this method returns and not during it. Each lambda captures the item of its own
@@ -235,7 +235,7 @@ namespace GARDEVIK.ViewModels
                                     // with the current Page as owner.
                                     await DialogHelpers.ShowWithOK(item.Name, item.Description, this.Page);
                                 });
-                            offers.Children.Add(new SlidesControlNoCmd()
+                            layout.Children.Add(new SlidesControlNoCmd()
                                 {
                                     BindingContext = item,
                                     WidthRequest = GetSlideItemSize()

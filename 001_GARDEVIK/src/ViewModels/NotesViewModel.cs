@@ -109,10 +109,10 @@ namespace GARDEVIK.ViewModels
 						}
 					});
 
-					var contactView = new NotesControl () {
+					var noteView = new NotesControl () {
 						BindingContext = note
 					};
-					layout.Children.Add (contactView);
+					layout.Children.Add (noteView);
 					return true; // True = Repeat again, False = Stop the timer
 				});
 			}

@@ -67,7 +67,7 @@ namespace GARDEVIK.ViewModels
 			var tourDB = await connection.Table<Tour> ().FirstOrDefaultAsync () ?? new Tour ();
 			// Only items of the first tour and of the current DayNumber are read, so DayNumber
 			// must be set before Load. With no tour row none are read.
-			var programDB = await connection.Table<ProgramItem>().Where(i => i.TourId == tourDB.Id && i.DayNumber == (this.DayNumber)).ToListAsync();
+			var programDB = await connection.Table<ProgramItem>().Where(i => i.TourId == tourDB.Id && i.DayNumber == this.DayNumber).ToListAsync();
 
 			var list = new List<ProgramDayItemViewModel> ();
 

@@ -21,7 +21,7 @@ namespace GARDEVIK.ViewModels
     {
         #region Private
 
-        private ImageSource _sourceValue;
+        private ImageSource _source;
         private string _key;
         private string _name;
         private string _iconUrl;
@@ -45,23 +45,23 @@ namespace GARDEVIK.ViewModels
 
         #endregion
 
-        private ImageSource _source
+        private ImageSource Source
         {
             get
             {
-                return _sourceValue;
+                return _source;
             }
             set
             {
                 // Reference comparison: assigning the same ImageSource instance raises no
                 // notification.
-                if (_sourceValue == value)
+                if (_source == value)
                 {
                     return;
                 }
-                _sourceValue = value;
+                _source = value;
                 // The change is raised under this private property's own name.
-                OnPropertyChanged(nameof(_source));
+                OnPropertyChanged(nameof(Source));
             }
         }
 
@@ -76,14 +76,14 @@ namespace GARDEVIK.ViewModels
                 // Any stored Tour counts as a guest: a count above zero selects the guest sizes,
                 // zero selects the anonymous ones. The database is queried on every read, and the
                 // call blocks on Result until the count returns.
-                var _tour = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true).Table<Tour>().CountAsync().Result > 0;
+                var hasTour = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true).Table<Tour>().CountAsync().Result > 0;
 
                 if (Device.Idiom == TargetIdiom.Phone)
                 {
-                    return _tour ? this.PhoneSizeGuests : this.PhoneSizeAnonymous;
+                    return hasTour ? this.PhoneSizeGuests : this.PhoneSizeAnonymous;
                 }
 
-                return _tour ? this.TabletSizeGuests : this.TabletSizeAnonymous;
+                return hasTour ? this.TabletSizeGuests : this.TabletSizeAnonymous;
             }
         }
 
@@ -471,11 +471,11 @@ namespace GARDEVIK.ViewModels
                     switch (Key)
                     {
                         case "use-as-guest":
-                            var _tour = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true).Table<Tour>().CountAsync().Result > 0;
+                            var hasTour = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true).Table<Tour>().CountAsync().Result > 0;
                             // On phone, or once a tour is stored, this tile shows the baggage
                             // icon. Only a tablet with no stored tour gets the logo, flagged as
                             // the new-tour button.
-                            if (Device.Idiom == TargetIdiom.Phone || _tour)
+                            if (Device.Idiom == TargetIdiom.Phone || hasTour)
                             {
                                 path = "baggage.png";
                             }
@@ -550,8 +550,8 @@ namespace GARDEVIK.ViewModels
                             // The guest tile's title flips with stored tours:
                             // "DashboardNewTourTitle" when at least one exists,
                             // "DashboardLogInTitle" when none.
-                            var _tour = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true).Table<Tour>().CountAsync().Result > 0;
-                            languageKey = _tour ? "DashboardNewTourTitle" : "DashboardLogInTitle";
+                            var hasTour = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true).Table<Tour>().CountAsync().Result > 0;
+                            languageKey = hasTour ? "DashboardNewTourTitle" : "DashboardLogInTitle";
                             break;
                         case "catalog":
                             languageKey = "DashboardCatalogTitle";

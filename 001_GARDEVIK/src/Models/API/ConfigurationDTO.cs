@@ -13,6 +13,6 @@ namespace GARDEVIK.Models.API
         /// Tiles in main menu of tour.
         /// </summary>
         [JsonProperty(PropertyName = "tiles")]
-        public List<GARDEVIK.ViewModels.TileViewModel> Tiles { get; set; }
+        public List<TileViewModel> Tiles { get; set; }
     }
 }

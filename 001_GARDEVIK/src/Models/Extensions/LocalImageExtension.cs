@@ -29,7 +29,7 @@ namespace GARDEVIK.Models.Extensions
             {
                 // On Android, dashes become underscores and only the file name after the last
                 // slash is kept, e.g. "img/my-pic.png" becomes "my_pic.png".
-                string path = $"{Source.Replace('-', '_')}";
+                string path = Source.Replace('-', '_');
 
                 path = path.Split('/').Last();
 
@@ -48,15 +48,15 @@ namespace GARDEVIK.Models.Extensions
             }
             else
             {
-                var fullPath = Source.Split('/');
+                var pathParts = Source.Split('/');
 
-                var name = fullPath[fullPath.Length - 1];
+                var name = pathParts[pathParts.Length - 1];
 
                 // Any path containing Placeholder.jpg resolves to the bundled placeholder file
                 // directly.
-                if (Source.Contains("Placeholder.jpg"))
+                if (Source.Contains(PlaceholderHelpers.PLACEHOLDER))
                 {
-                    return ImageSource.FromFile($"Placeholder.jpg");
+                    return ImageSource.FromFile(PlaceholderHelpers.PLACEHOLDER);
                 }
 
                 if (name != null)
@@ -65,7 +65,7 @@ namespace GARDEVIK.Models.Extensions
                 }
                 else
                 {
-                    return (ImageSource)"Placeholder.jpg";
+                    return (ImageSource)PlaceholderHelpers.PLACEHOLDER;
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace GARDEVIK.Models.Extensions
         /// </summary>
         public static ImageSource GetSource(string name, bool fullPath=false)
         {
-            string path = $"{name.Replace('-', '_')}";
+            string path = name.Replace('-', '_');
 
             if (!fullPath)
             {
@@ -130,7 +130,7 @@ namespace GARDEVIK.Models.Extensions
             {
                 if (Device.OS == TargetPlatform.Windows || Device.OS == TargetPlatform.WinPhone)
                 {
-                    path = $"{path}";
+                    // Windows keeps the path as it is.
                 }
                 else if (Device.OS == TargetPlatform.Android)
                 {

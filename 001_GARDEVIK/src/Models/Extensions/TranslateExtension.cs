@@ -20,7 +20,7 @@ namespace GARDEVIK.Models.Extensions
                 return string.Empty;
             }
             
-            var language = (Xamarin.Forms.Application.Current as App).LanguageCode;
+            var language = (Application.Current as App).LanguageCode;
 
             var translated = TranslationsHelper.GetTranslation(Text, language);
             if (string.IsNullOrEmpty(translated))
