@@ -1,4 +1,3 @@
-using System;
 using GARDEVIK.Models;
 using GARDEVIK.Models.Interfaces.DependencyInterfaces;
 using GARDEVIK.ViewModels;
@@ -17,8 +16,8 @@ namespace GARDEVIK.Views.Phone
             {
                 Page = this
             };
-            this.BindingContext = (object)this._model;
-            this.SizeChanged += (EventHandler)((s, e) => this._model.OnSizeChangedPhone(this.Height, this.Width, this.RootGrid));
+            BindingContext = _model;
+            SizeChanged += (s, e) => _model.OnSizeChangedPhone(Height, Width, RootGrid);
         }
 
         protected override async void OnAppearing()
@@ -27,7 +26,7 @@ namespace GARDEVIK.Views.Phone
             // command rebuilt and the details reloaded each time, using the language current at
             // that moment.
             await DependencyService.Get<IStatusBarSupportable>().HideAsync();
-            this._model.CmdBack = new Command((Action)(async () =>
+            this._model.CmdBack = new Command(async () =>
             {
                 // Taps while navigation is disabled are ignored; disabling before awaiting Back
                 // stops a second tap from navigating twice.
@@ -35,7 +34,7 @@ namespace GARDEVIK.Views.Phone
                     return;
                 NavigationHelpers.Disable();
                 await this._model.Back();
-            }));
+            });
             string language = (Application.Current as App).LanguageCode;
             await this._model.Load(language);
             // Tiles go into RootGrid only after Load has finished.

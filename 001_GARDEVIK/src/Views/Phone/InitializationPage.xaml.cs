@@ -39,8 +39,8 @@ namespace GARDEVIK.Views.Phone
                 _model.SizeChangedPhone(Width, Height);
             }
 
-	        var code = (Application.Current as App).LanguageCode; 
-	        await _model.RegisterNotifications (code);
+	        var languageCode = (Application.Current as App).LanguageCode; 
+	        await _model.RegisterNotifications (languageCode);
 
 	        bool isCatalogUpdated = await _model.UpdateCatalog ();
 
@@ -55,9 +55,9 @@ namespace GARDEVIK.Views.Phone
 
             // Until the rules are accepted, the tour table is never read and only the rules page
             // opens.
-            bool IsAccepted = await _model.HaveBeenRulesAlreadyAccepted();
+            bool areRulesAccepted = await _model.HaveBeenRulesAlreadyAccepted();
 
-            if (IsAccepted) 
+            if (areRulesAccepted) 
             {
                 SQLite.SQLiteAsyncConnection asyncConnection = new SQLite.SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
                 int numberOfTours = await asyncConnection.Table<Tour>().CountAsync();

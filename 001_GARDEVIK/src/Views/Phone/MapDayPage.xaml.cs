@@ -19,8 +19,7 @@ namespace GARDEVIK.Views.Phone
         /// </summary>
         protected override async void OnAppearing()
         {
-            var dependency = DependencyService.Get<IStatusBarSupportable>();
-            await dependency.HideAsync();
+            await DependencyService.Get<IStatusBarSupportable>().HideAsync();
             var languageCode = ((App)Application.Current).LanguageCode;
             _model.CmdBack = new Command(async () =>
             {

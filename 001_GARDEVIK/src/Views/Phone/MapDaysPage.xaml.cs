@@ -27,10 +27,9 @@ namespace GARDEVIK.Views.Phone
 
         protected override async void OnAppearing()
         {
-            var statusBarHidden = DependencyService.Get<IStatusBarSupportable>();
-            await statusBarHidden.HideAsync();
+            await DependencyService.Get<IStatusBarSupportable>().HideAsync();
 
-            string lngCode = (Application.Current as App).LanguageCode;
+            string languageCode = (Application.Current as App).LanguageCode;
 
             // The command is rebuilt on every appearance; the enabled check plus Disable stops a
             // second tap from starting another Back while one is running.
@@ -45,7 +44,7 @@ namespace GARDEVIK.Views.Phone
 
             // Load must finish before AddItems, which fills the Items stack from the loaded
             // entries.
-            await _model.Load(lngCode);
+            await _model.Load(languageCode);
             _model.AddItems(Items, Navigation);
 
             // Navigation is re-enabled only after the items are added.

@@ -78,7 +78,6 @@ namespace GARDEVIK.Views.Phone
                    await _model.Back();
 
              });
-            ;
 
             // TrailId must be set before appearance, because Load reads it here to pick the trail.
             _model.TrailId = TrailId;
@@ -112,9 +111,9 @@ namespace GARDEVIK.Views.Phone
 
             _map.TrailPoints.Clear();
 
-            foreach (var pin in _model.TrailPoints)
+            foreach (var point in _model.TrailPoints)
 
-                _map.TrailPoints.Add(pin);
+                _map.TrailPoints.Add(point);
 
 
 
@@ -152,13 +151,13 @@ namespace GARDEVIK.Views.Phone
             // FirstOrDefaultAsync returns null when no point has this id; such a pin has no name.
             var point = await connection.Table<BasicTrailPoint>().Where(p => p.Id == pointId).FirstOrDefaultAsync();
 
-            string value = point == null ? null : await LanguageHelpers.GetTranslationAsync(connection, point.NameTranslationId, languageCode);
+            string pointName = point == null ? null : await LanguageHelpers.GetTranslationAsync(connection, point.NameTranslationId, languageCode);
 
             // An empty or missing translation falls back to a generic no-data message.
-            if (string.IsNullOrEmpty(value))
-                value = TranslationsHelper.GetString("MapClickedLocationNoData");
+            if (string.IsNullOrEmpty(pointName))
+                pointName = TranslationsHelper.GetString("MapClickedLocationNoData");
 
-            await DialogHelpers.ShowWithOK(TranslationsHelper.GetString("MapClickedLocation"), value, this);
+            await DialogHelpers.ShowWithOK(TranslationsHelper.GetString("MapClickedLocation"), pointName, this);
         }
 
      

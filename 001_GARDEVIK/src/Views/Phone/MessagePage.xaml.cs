@@ -9,20 +9,20 @@ namespace GARDEVIK.Views.Phone
 {
 	public partial class MessagePage : ContentPage
 	{
-        private MessageViewModel _modelValue;
+        private MessageViewModel _model;
         private int _messageId;
 
-        private MessageViewModel _model
+        private MessageViewModel Model
         { 
             get
             {
-                return _modelValue;
+                return _model;
             }
             set
             {
-                if (_modelValue == value)
+                if (_model == value)
                     return; 
-                _modelValue = value; OnPropertyChanged();
+                _model = value; OnPropertyChanged();
             }
         }
 
@@ -46,8 +46,8 @@ namespace GARDEVIK.Views.Phone
             InitializeComponent();
             // The view model keeps this page as Page; the same instance is the binding context, so
             // the header and labels bind to it.
-            this._model = new MessageViewModel { Page = this };
-            this.BindingContext = this._model;
+            this.Model = new MessageViewModel { Page = this };
+            this.BindingContext = this.Model;
         }
 
         /// <summary>
@@ -60,12 +60,12 @@ namespace GARDEVIK.Views.Phone
 
             var languageCode = (Application.Current as App).LanguageCode;
 
-            _model.CmdBack = new Command(Back);
+            Model.CmdBack = new Command(Back);
 
             // Load must finish before AddImage, which fills Gallery from the loaded message.
-            await _model.Load(MessageId, languageCode);
+            await Model.Load(MessageId, languageCode);
 
-            _model.AddImage(Gallery, galleryContainer);
+            Model.AddImage(Gallery, galleryContainer);
             NavigationHelpers.EnableDelay();
         }
 
@@ -76,7 +76,7 @@ namespace GARDEVIK.Views.Phone
             if (NavigationHelpers.IsEnabled())
             {
                 NavigationHelpers.Disable();
-                await _model.Back();
+                await Model.Back();
             }
         }
 	}

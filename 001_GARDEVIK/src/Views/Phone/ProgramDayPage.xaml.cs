@@ -13,21 +13,21 @@ namespace GARDEVIK.Views.Phone
 {
     public partial class ProgramDayPage : ContentPage, Interfaces.IProgramDayPage
     {
-        private GARDEVIK.ViewModels.ProgramDayViewModel _model;
+        private ProgramDayViewModel _model;
 
         #region Properties
 
-        int sx;
+        private int _dayNumber;
 
         public int DayNumber
         {
-            get { return sx; }
+            get { return _dayNumber; }
             set
             {
                 // Setting the same number raises no change notification.
-                if (object.Equals(sx, value))
+                if (object.Equals(_dayNumber, value))
                     return;
-                sx = value;
+                _dayNumber = value;
                 OnPropertyChanged("DayNumber");
             }
         }

@@ -22,7 +22,7 @@ namespace GARDEVIK.Views.Phone
     protected override async void OnAppearing ()
     {
       await DependencyService.Get< IStatusBarSupportable >().HideAsync();
-      string locLangCode = ((App)Xamarin.Forms.Application.Current).LanguageCode;
+      string languageCode = ((App)Xamarin.Forms.Application.Current).LanguageCode;
 
       _model.CmdBack = new Command ( async () =>
       {
@@ -35,7 +35,7 @@ namespace GARDEVIK.Views.Phone
       });
 
       // Items are added only after Load completes, in the app's current language.
-      await _model.Load ( locLangCode );
+      await _model.Load ( languageCode );
       _model.AddItems ( Items, Navigation );
     
       // Navigation was disabled when the back command ran; it is re-enabled here, after a delay,

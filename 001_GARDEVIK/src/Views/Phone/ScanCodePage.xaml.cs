@@ -115,13 +115,12 @@ namespace GARDEVIK.Views.Phone
             {
                 // BackTapped is never reset in this page, so repeated taps, and any later Back
                 // from this instance, do nothing after the first.
-                if (BackTapped == false)
+                if (!BackTapped)
                 {
                     BackTapped = true;
 
                     (Application.Current as App).IsQRScanningCancelled = true;
 
-                    var connection = new SQLite.SQLiteAsyncConnection(Configuration.DATABASE_NAME, storeDateTimeAsTicks: true);
                     // When this page is the root there is nothing to pop, so the dashboard
                     // replaces it as the main page.
                     if ((Application.Current as App).MainPage is ScanCodePage)
@@ -170,8 +169,8 @@ namespace GARDEVIK.Views.Phone
                 // is taken.
                 Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
                 {
-                    var code = (Application.Current as App).ScannedCode;
-                    if (!string.IsNullOrEmpty(code))
+                    var scannedCode = (Application.Current as App).ScannedCode;
+                    if (!string.IsNullOrEmpty(scannedCode))
                     {
                         // The code is cleared and the flag set before the push, so a later tick in
                         // the same session does not open a second update page for the same code.
@@ -179,7 +178,7 @@ namespace GARDEVIK.Views.Phone
                         {
                             (Application.Current as App).ScannedCode = string.Empty;
                             (Application.Current as App).IsQRScanningCancelled = true;
-                            await NavigationHelpers.PushAsync(this, new UpdatePage { AccessCode = code, IsScanned = true });
+                            await NavigationHelpers.PushAsync(this, new UpdatePage { AccessCode = scannedCode, IsScanned = true });
                         });
                     }
                     if ((Application.Current as App).IsQRScanningCancelled)
