@@ -23,7 +23,7 @@ namespace GARDEVIK.Droid
         {
             // Java locales use underscores where .NET culture names use hyphens, so the text is
             // converted before building the CultureInfo.
-            return new System.Globalization.CultureInfo(Locale.Default.Language.ToString().Replace("_", "-"));
+            return new CultureInfo(Locale.Default.Language.Replace("_", "-"));
         }
 
         public bool GetLocationServiceState()
@@ -71,8 +71,8 @@ namespace GARDEVIK.Droid
         {
             // Changes only the Java default locale for this process; .NET culture settings are
             // left as they are.
-            var androidLocale = new Java.Util.Locale(cultureCode);
-            Java.Util.Locale.Default = androidLocale;
+            var androidLocale = new Locale(cultureCode);
+            Locale.Default = androidLocale;
         }
     }
 }

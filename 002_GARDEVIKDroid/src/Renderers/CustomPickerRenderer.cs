@@ -23,10 +23,10 @@ namespace GARDEVIK.Droid.Renderers
             {
                 // Throws if the current application is not App, or if "FontSizeBig" is missing or
                 // not an OnPlatform<double>.
-                OnPlatform<double> OPFL = (OnPlatform<double>)(Application.Current as App).Resources["FontSizeBig"];
+                OnPlatform<double> fontSizeBig = (OnPlatform<double>)(Application.Current as App).Resources["FontSizeBig"];
                 // Android reads this single-value text size in scaled pixels, so it follows the
                 // user's font scale.
-                this.Control.TextSize = (float)OPFL.Android;
+                this.Control.TextSize = (float)fontSizeBig.Android;
                 this.Control.Gravity = GravityFlags.Center;
             }
         }

@@ -36,8 +36,7 @@ namespace GARDEVIK.Views.Tablet
             await DependencyService.Get<IStatusBarSupportable>().HideAsync();
 
             var languageCode = ((App)Application.Current).LanguageCode;
-            var task = _model.Load(languageCode);
-            await task;
+            await _model.Load(languageCode);
 
             // Guarded by NavigationHelpers so repeated taps start only one Back.
             _model.CmdBack = new Command(async () =>
@@ -45,8 +44,7 @@ namespace GARDEVIK.Views.Tablet
                 if (NavigationHelpers.IsEnabled())
                 {
                     NavigationHelpers.Disable();
-                    var taskBack = _model.Back();
-                    await taskBack;
+                    await _model.Back();
                 }
             });
             // Items are added after Load completes, using the loaded data.

@@ -34,10 +34,10 @@ namespace GARDEVIK.Views.Tablet
                 }
             });
 
-            var _language = ((App)Application.Current).LanguageCode;
+            var languageCode = ((App)Application.Current).LanguageCode;
             // Tiles are added only after Load completes, and navigation is re-enabled last so back
             // cannot fire mid-load.
-            await _model.Load(_language);
+            await _model.Load(languageCode);
             _model.AddItems(Tiles, this);
             NavigationHelpers.EnableDelay();
         }

@@ -63,13 +63,13 @@ namespace GARDEVIK.Views.Tablet
                 _model.SizeChangedTablet(this.Width, this.Height);
             }
             //Get device language.
-            string _deviceLanguage = (Application.Current as App).LanguageCode;
+            string languageCode = (Application.Current as App).LanguageCode;
             //Registrarse a las notificaciones segun el idioma del telefono.
-            await _model.RegisterNotifications (_deviceLanguage);
+            await _model.RegisterNotifications (languageCode);
             //Obtener el Catalogo de Tours y Destinos.
-            bool _isConnected = await _model.UpdateCatalog ();
+            bool isCatalogUpdated = await _model.UpdateCatalog ();
             //Si no hay conexion a internet.
-            if (!_isConnected) {
+            if (!isCatalogUpdated) {
                 //Mostrar Mensaje.
                 await DialogHelpers.ShowWithOK(TranslationsHelper.GetString("NoInternetConnectionTitle"), TranslationsHelper.GetString("NoInternetConnectionContent"), this);
                 //Salir de la aplicacion.

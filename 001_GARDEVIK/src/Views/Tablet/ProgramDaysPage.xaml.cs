@@ -24,7 +24,7 @@ namespace GARDEVIK.Views.Tablet
 		protected override async void OnAppearing()
 		{
 			await DependencyService.Get<IStatusBarSupportable>().HideAsync();
-			String code = (Application.Current as App).LanguageCode;
+			string languageCode = (Application.Current as App).LanguageCode;
 			_model.CmdBack = new Command(async () =>
 				{
 					// Checking and disabling navigation first means a second tap is ignored while
@@ -36,7 +36,7 @@ namespace GARDEVIK.Views.Tablet
 					}
 				});
 
-			await _model.Load(code);
+			await _model.Load(languageCode);
 			// Items is the StackLayout in the XAML; rows are added only after Load finishes.
 			_model.AddItems(Items, Navigation);
 			NavigationHelpers.EnableDelay();

@@ -92,8 +92,7 @@ namespace GARDEVIK.Views.Tablet
 
         protected override void OnAppearing()
         {
-            /* Infrastructure - Ticket #4999:	Cant go back to button from scan page */
-            /* We should not block navigations! */
+            // Navigation is enabled again here, so the back button can leave the scan page.
             NavigationHelpers.Enable();
             (Xamarin.Forms.Application.Current as App).IsQRScanningCancelled = false;
 
@@ -101,24 +100,23 @@ namespace GARDEVIK.Views.Tablet
             // the header and the tap gesture rebind to the new instances.
             this.CmdBack = new Command(async () =>
             {
-                var App = Xamarin.Forms.Application.Current as App;
+                var app = Xamarin.Forms.Application.Current as App;
                 // BackTapped only ever goes from false to true on this page, so repeated taps
                 // while the pop is running are ignored. It is never reset, so after one tap the
                 // back action does nothing more on this instance.
                 if (!BackTapped)
                 {
                     BackTapped = true;
-                    App.IsQRScanningCancelled = true;
-                    var db = new SQLite.SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
+                    app.IsQRScanningCancelled = true;
                     /* Check if this page is MainPage, if it is no need to pop it (doesnt change on android) */
-                    if (!(App.MainPage is ScanCodePage))
+                    if (!(app.MainPage is ScanCodePage))
                     {
                         await NavigationHelpers.PopAsync(this, animated: false);
                     }
                     else
                     {
                         /* Navigate to dashboard page */
-                        App.MainPage = new DashboardPage();
+                        app.MainPage = new DashboardPage();
                     }
                 }
             });
@@ -171,18 +169,18 @@ namespace GARDEVIK.Views.Tablet
                 // every 100 ms and keeps running until IsQRScanningCancelled is set.
                 Xamarin.Forms.Device.StartTimer(TimeSpan.FromMilliseconds(100), () =>
                 {
-                    var App = Xamarin.Forms.Application.Current as App;
-                    var scannedCode = App.ScannedCode;
+                    var app = Xamarin.Forms.Application.Current as App;
+                    var scannedCode = app.ScannedCode;
                     if (!string.IsNullOrEmpty(scannedCode))
                     {
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
                             // The shared code is cleared before pushing. Otherwise the next tick
                             // would read the same code again and push a second UpdatePage.
-                            App.ScannedCode = string.Empty;
+                            app.ScannedCode = string.Empty;
                             // Setting the cancel flag here makes this tick return false, so the
                             // timer stops once a code has been accepted.
-                            App.IsQRScanningCancelled = true;
+                            app.IsQRScanningCancelled = true;
                             var updatePage = new UpdatePage()
                             {
                                 AccessCode = scannedCode,
@@ -194,7 +192,7 @@ namespace GARDEVIK.Views.Tablet
                     }
                     // Back, hardware back and an accepted code all set this flag. Returning false
                     // ends the timer. OnAppearing resets the flag and starts a new timer.
-                    if (App.IsQRScanningCancelled == true)
+                    if (app.IsQRScanningCancelled)
                     {
                         return false;
                     }
@@ -219,8 +217,8 @@ namespace GARDEVIK.Views.Tablet
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
             {
-                var App = Xamarin.Forms.Application.Current as App;
-                App.IsQRScanningCancelled = true;
+                var app = Xamarin.Forms.Application.Current as App;
+                app.IsQRScanningCancelled = true;
                 await NavigationHelpers.PopAsync(this, animated: false);
 
             });

@@ -79,17 +79,16 @@ namespace GARDEVIK.Views.Tablet
 
 			// AccessCode and IsScanned must be set before the page appears, since the download
 			// starts here.
-			var downloadData = await _model.DownloadTourData(AccessCode, IsScanned);
+			var isDownloaded = await _model.DownloadTourData(AccessCode, IsScanned);
 
-			if(downloadData)
+			if(isDownloaded)
 			{
-				var table = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
+				var connection = new SQLiteAsyncConnection(Configuration.DATABASE_NAME, true);
 				// One or more stored tours opens the dashboard; zero opens the anonymous page.
-				var count = await table.Table<Tour>().CountAsync();
+				var count = await connection.Table<Tour>().CountAsync();
 
 				if(count > 0)
 				{
-					var lang = (Xamarin.Forms.Application.Current as App).LanguageCode;
 					await Navigation.PushModalAsync(new DashboardPage(), false);
 				}
 				else

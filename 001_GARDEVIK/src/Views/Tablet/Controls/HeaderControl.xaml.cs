@@ -8,8 +8,7 @@ namespace GARDEVIK.Views.Tablet.Controls
         #region Properties
 
         public static readonly BindableProperty HeaderTitleProperty =
-            BindableProperty.Create("HeaderTitle", typeof(string), typeof(HeaderControl), "",
-                BindingMode.OneWay, null, null, null, null, null);
+            BindableProperty.Create("HeaderTitle", typeof(string), typeof(HeaderControl), "");
 
         public string HeaderTitle
         {
