@@ -10,7 +10,7 @@ using Xunit;
 namespace GARDEVIK.Tests
 {
     /// <summary>
-    /// Issue 4: first start (catalogue, operator, language) against the operator server stand-in, and the rules page.
+    /// First start (catalogue, operator, language) against the operator server stand-in, and the rules page.
     /// </summary>
     public class FirstStartTests
     {

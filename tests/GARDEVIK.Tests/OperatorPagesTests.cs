@@ -16,7 +16,7 @@ using Xunit;
 namespace GARDEVIK.Tests
 {
     /// <summary>
-    /// Issue 7: the operator and app pages (catalogue, contact, messages, settings, about) on phone and tablet, through
+    /// The operator and app pages (catalogue, contact, messages, settings, about) on phone and tablet, through
     /// MainActivity on the stand-in against the server stand-in's sample data.
     /// </summary>
     public class OperatorPagesTests

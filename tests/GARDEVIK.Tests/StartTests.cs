@@ -11,7 +11,7 @@ using Xunit;
 namespace GARDEVIK.Tests
 {
     /// <summary>
-    /// Issue 3: MainActivity starts the app on the Android stand-in.
+    /// MainActivity starts the app on the Android stand-in.
     /// </summary>
     public class StartTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace GARDEVIK.Tests
 {
     /// <summary>
-    /// Issue 6: the pages of a downloaded tour (programme, maps and trails, notes, attractions, alarm numbers), opened
+    /// The pages of a downloaded tour (programme, maps and trails, notes, attractions, alarm numbers), opened
     /// from the Dashboard after TOUR1 was downloaded from the server stand-in.
     /// </summary>
     public class TourContentTests

@@ -18,7 +18,7 @@ using ZXing.Net.Mobile.Forms;
 namespace GARDEVIK.Tests
 {
     /// <summary>
-    /// Issue 5: home tiles, scanning a tour code, downloading the tour, the messages badge.
+    /// Home tiles, scanning a tour code, downloading the tour, the messages badge.
     /// </summary>
     public class TourDownloadTests
     {
